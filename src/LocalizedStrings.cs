@@ -1,0 +1,23 @@
+namespace GroupSMSProMobi
+{
+    public class LocalizedStrings
+    {
+        public LocalizedStrings()
+        {
+        }
+
+        /// <summary>
+        /// One shared instance lets XAML reach the static AppResource strings through the
+        /// LocalizedStrings resource.
+        /// </summary>
+        private static AppResource localizedresuorces = new AppResource();
+
+        public AppResource Localizedresources
+        {
+            get
+            {
+                return localizedresuorces;
+            }
+        }
+    }
+}
