@@ -33,6 +33,7 @@ namespace GroupSMSProMobi
 
             this.ApplicationBar.Buttons.Add(btnAddContact);
             this.ApplicationBar.Buttons.Add(btnDeleteContact);
+            this.ApplicationBar.Buttons.Add(btnComplete);
 
         }
     }

@@ -69,8 +69,9 @@ namespace GroupSMSProMobi
 
         private void btnDeleteContact_Click(object sender, EventArgs e)
         {
-            // Each selected contact gets its own confirmation. Cancel skips only that contact.
-            foreach (ContactTable Contact_deleteData in SubList.SelectedItems)
+            // Each selected contact gets its own confirmation. Cancel skips only that contact. A
+            // delete takes the contact out of SelectedItems, so a copy of it is walked.
+            foreach (ContactTable Contact_deleteData in new System.Collections.ArrayList(SubList.SelectedItems))
             {
                 if (Contact_deleteData == null)
                 {

@@ -115,14 +115,15 @@ namespace PhoneStandIn
             PhoneApplicationPage page = (PhoneApplicationPage)frame.Content;
             string[] words = command.Split(new[] { ' ' }, 2);
             string argument = words.Length > 1 ? words[1].Trim() : "";
+            ApplicationBarIconButton button = page.ApplicationBar == null ? null
+                : page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().FirstOrDefault(b => b.Text == argument);
             if (words[0] == "back")
             {
                 frame.GoBack();
             }
-            else if (words[0] == "tap" && page.ApplicationBar != null
-                && page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().Any(b => b.Text == argument))
+            else if (words[0] == "tap" && button != null)
             {
-                page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().First(b => b.Text == argument).RaiseClick();
+                button.RaiseClick();
             }
             else if (words[0] == "tick" || words[0] == "untick")
             {

@@ -93,15 +93,11 @@ namespace System.Windows.Controls
     {
     }
 
-    public class Panel : FrameworkElement
+    public class Grid : FrameworkElement
     {
     }
 
-    public class Grid : Panel
-    {
-    }
-
-    public class StackPanel : Panel
+    public class StackPanel : FrameworkElement
     {
     }
 
