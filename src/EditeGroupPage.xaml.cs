@@ -50,10 +50,14 @@ namespace GroupSMSProMobi
 
         /// <summary>
         /// Runs when the phone number chooser closes. Saves the chosen name and number as a member
-        /// of the group being edited.
+        /// of the group being edited; a cancelled chooser saves nothing.
         /// </summary>
         void phoneTask_Completed(object sender, PhoneNumberResult e)
         {
+            if (e.TaskResult != TaskResult.OK)
+            {
+                return;
+            }
             string str_Name = e.DisplayName;
             string str_Number = e.PhoneNumber;
             ContactTable Contact_NewData = new ContactTable();
@@ -141,11 +145,17 @@ namespace GroupSMSProMobi
         {
             PhoneApplicationService phoneAppService = PhoneApplicationService.Current;
             // The entry is removed once read, so a later navigation does not pick up the same
-            // group again.
+            // group again. The page's own state keeps the group for when the page is made anew
+            // after the app was tombstoned.
             if (phoneAppService.State.ContainsKey("GroupSMSPro_Data_GroupInfo"))
             {
                 GroupTable_Data = phoneAppService.State["GroupSMSPro_Data_GroupInfo"] as GroupTable;
                 phoneAppService.State.Remove("GroupSMSPro_Data_GroupInfo");
+                this.State["GroupSMSPro_Data_GroupInfo"] = GroupTable_Data;
+            }
+            else if (this.State.ContainsKey("GroupSMSPro_Data_GroupInfo"))
+            {
+                GroupTable_Data = this.State["GroupSMSPro_Data_GroupInfo"] as GroupTable;
             }
 
             base.OnNavigatedTo(e);

@@ -47,7 +47,7 @@ namespace PhoneStandIn
 
         /// <summary>
         /// Runs the app until the input ends or the app closes. Commands: tap LABEL, tick N,
-        /// untick N, back.
+        /// untick N, back, tombstone.
         /// </summary>
         public static void Run(string contactsFile, string group, TextReader input, TextWriter output)
         {
@@ -120,6 +120,10 @@ namespace PhoneStandIn
             if (words[0] == "back")
             {
                 frame.GoBack();
+            }
+            else if (words[0] == "tombstone")
+            {
+                frame.Tombstone();
             }
             else if (words[0] == "tap" && button != null)
             {

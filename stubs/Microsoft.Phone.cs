@@ -20,6 +20,8 @@ namespace Microsoft.Phone.Controls
 
         public NavigationService NavigationService { get; internal set; }
 
+        public IDictionary<string, object> State { get; internal set; }
+
         protected virtual void OnNavigatedTo(NavigationEventArgs e)
         {
         }
@@ -44,10 +46,27 @@ namespace Microsoft.Phone.Controls
         /// </summary>
         public bool Navigate(Uri source)
         {
+            return Open(source, new Dictionary<string, object>());
+        }
+
+        /// <summary>
+        /// Stands in for the app being tombstoned and opened again: the page shown is made anew
+        /// with only its State kept, and PhoneApplicationService.State is kept too.
+        /// </summary>
+        internal void Tombstone()
+        {
+            IDictionary<string, object> state = ((PhoneApplicationPage)Content).State;
+            Content = null;
+            Open(CurrentSource, state);
+        }
+
+        private bool Open(Uri source, IDictionary<string, object> state)
+        {
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             string className = (string)ConsolePhone.Resource(source).Root.Attribute(x + "Class");
             PhoneApplicationPage page = (PhoneApplicationPage)Activator.CreateInstance(Application.Current.GetType().Assembly.GetType(className, true));
             page.NavigationService = new NavigationService(this);
+            page.State = state;
             if (Content != null)
             {
                 _backStack.Push(new KeyValuePair<Uri, PhoneApplicationPage>(CurrentSource, (PhoneApplicationPage)Content));
@@ -132,13 +151,23 @@ namespace Microsoft.Phone.Shell
 
 namespace Microsoft.Phone.Tasks
 {
+    public enum TaskResult
+    {
+        None,
+        OK,
+        Cancel
+    }
+
     public class PhoneNumberResult : EventArgs
     {
-        internal PhoneNumberResult(string displayName, string phoneNumber)
+        internal PhoneNumberResult(string displayName, string phoneNumber, TaskResult taskResult)
         {
             DisplayName = displayName;
             PhoneNumber = phoneNumber;
+            TaskResult = taskResult;
         }
+
+        public TaskResult TaskResult { get; private set; }
 
         public string DisplayName { get; private set; }
 
@@ -151,7 +180,8 @@ namespace Microsoft.Phone.Tasks
 
         /// <summary>
         /// Lists every number of the phone's contacts, numbered from 1, and reads the number of the
-        /// line picked. A pick that names no line picks nothing.
+        /// line picked. A pick that names no line cancels: Completed gets TaskResult.Cancel and no
+        /// name or number.
         /// </summary>
         public void Show()
         {
@@ -160,16 +190,17 @@ namespace Microsoft.Phone.Tasks
             {
                 foreach (ContactPhoneNumber number in contact.PhoneNumbers)
                 {
-                    choices.Add(new PhoneNumberResult(contact.DisplayName, number.PhoneNumber));
+                    choices.Add(new PhoneNumberResult(contact.DisplayName, number.PhoneNumber, TaskResult.OK));
                     ConsolePhone.Output.WriteLine("  {0}. {1} {2}", choices.Count, contact.DisplayName, number.PhoneNumber);
                 }
             }
             ConsolePhone.Output.WriteLine("choose a phone number (1-{0}):", choices.Count);
             string line = ConsolePhone.Input.ReadLine();
-            int pick;
-            if (line != null && int.TryParse(line.Trim(), out pick) && pick >= 1 && pick <= choices.Count && Completed != null)
+            int pick = 0;
+            if (Completed != null)
             {
-                Completed(this, choices[pick - 1]);
+                bool picked = line != null && int.TryParse(line.Trim(), out pick) && pick >= 1 && pick <= choices.Count;
+                Completed(this, picked ? choices[pick - 1] : new PhoneNumberResult(null, null, TaskResult.Cancel));
             }
         }
     }

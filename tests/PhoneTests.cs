@@ -59,8 +59,11 @@ namespace GroupSMSProMobi.Tests
             Run("Theirs", "tap 添加\n3\n");
 
             string page = Run("Theirs", "");
+            string reopened = LastPage(Run("Theirs", "tombstone\n"));
 
             Assert.Contains("txtGroupName: Theirs\n", page);
+            Assert.Contains("txtGroupName: Theirs\n", reopened);
+            Assert.Contains("ContactName=Cid, ContactNumber=333", reopened);
             Assert.Contains("1. ContactIndex=", page);
             Assert.Contains("ContactName=Cid, ContactNumber=333", page);
             Assert.DoesNotContain("ContactName=Ann", page);
@@ -70,7 +73,8 @@ namespace GroupSMSProMobi.Tests
         [Fact]
         public void AddSavesTheChosenNumberWithTheGroup()
         {
-            string output = Run("Add", "tap 添加\n2\n");
+            // A cancelled chooser adds nothing.
+            string output = Run("Add", "tap 添加\ncancel\ntap 添加\n2\n");
 
             Assert.Contains("2. Ann 112", output);
             Assert.Contains("ContactName=Ann, ContactNumber=112", LastPage(output));
