@@ -10,13 +10,13 @@ namespace GroupSMSProMobi
         /// One shared instance lets XAML reach the static AppResource strings through the
         /// LocalizedStrings resource.
         /// </summary>
-        private static AppResource localizedresuorces = new AppResource();
+        private static AppResource localizedResources = new AppResource();
 
         public AppResource Localizedresources
         {
             get
             {
-                return localizedresuorces;
+                return localizedResources;
             }
         }
     }
