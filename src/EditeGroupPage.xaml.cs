@@ -58,11 +58,9 @@ namespace GroupSMSProMobi
             {
                 return;
             }
-            string str_Name = e.DisplayName;
-            string str_Number = e.PhoneNumber;
             ContactTable Contact_NewData = new ContactTable();
-            Contact_NewData.ContactName = str_Name;
-            Contact_NewData.ContactNumber = str_Number;
+            Contact_NewData.ContactName = e.DisplayName;
+            Contact_NewData.ContactNumber = e.PhoneNumber;
             // Links the new contact to its group by the group's database key.
             Contact_NewData.ContactGroupId = GroupTable_Data.GroupIndex;
 
@@ -103,9 +101,9 @@ namespace GroupSMSProMobi
         void EditeGroupPage_Loaded(object sender, RoutedEventArgs e)
         {
             //初始化
-            this.txtGroupName.Text = (GroupTable_Data as GroupTable).GroupName;
+            this.txtGroupName.Text = GroupTable_Data.GroupName;
             // Fills ItemsContact with this group's members before the list is bound to it.
-            this._ViewModel.SelectContactData((GroupTable_Data as GroupTable).GroupIndex);
+            this._ViewModel.SelectContactData(GroupTable_Data.GroupIndex);
             //数据绑定
             SubList.ItemsSource = this._ViewModel.ItemsContact;
         }
