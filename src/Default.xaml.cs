@@ -31,7 +31,7 @@ namespace GroupSMSProMobi
         }
         #endregion
         
-        private ObservableCollection<Contact> groups;
+        private ObservableCollection<Contact> contacts;
         
         #region 初始化
         public DefaultGroupPage()
@@ -47,7 +47,7 @@ namespace GroupSMSProMobi
         /// </summary>
         private void InitGroupList()
         {
-            groups = new ObservableCollection<Contact>();
+            contacts = new ObservableCollection<Contact>();
             Microsoft.Phone.UserData.Contacts objContacts = new Microsoft.Phone.UserData.Contacts();
             objContacts.SearchCompleted += new System.EventHandler<Microsoft.Phone.UserData.ContactsSearchEventArgs>(objContacts_SearchCompleted);
             // An empty filter with FilterKind.None asks for every contact on the phone. The
@@ -57,12 +57,10 @@ namespace GroupSMSProMobi
 
         void objContacts_SearchCompleted(object sender, Microsoft.Phone.UserData.ContactsSearchEventArgs e)
         {
-            string str_Name = string.Empty;
             string str_Number = string.Empty;
             foreach (var result in e.Results)
             {
 
-                str_Name = result.DisplayName;
                 // string.Concat turns a null argument into an empty string. A contact with no
                 // numbers therefore gives "" here rather than null.
                 str_Number = string.Concat(result.PhoneNumbers.FirstOrDefault());
@@ -70,15 +68,15 @@ namespace GroupSMSProMobi
                 {
                     str_Number = AppResource.EditeGroupInfoPage_Number_Null;
                 }
-                groups.Add(new Contact()
+                contacts.Add(new Contact()
                 {
-                    DefaultName = str_Name,
+                    DefaultName = result.DisplayName,
                     DefaultNumber = str_Number,
                 });
             }
 
             // ItemsSource is set only after every contact has been added.
-            DefaultList.ItemsSource = groups;
+            DefaultList.ItemsSource = contacts;
         }
         #endregion
     }
